@@ -1,0 +1,45 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Data.SqlClient;
+using ChangeHope;
+public partial class Admin_YX_user_CheckUserEmail : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!IsPostBack)
+        {
+
+
+            bool flag = false;
+            string email = "select * from YX_UserInfo where YX_UserEmail=@UserEmail";
+            ChangeHope.YX_sql email_Open = new ChangeHope.YX_sql();
+            email_Open.Open();
+            SqlCommand email_cmd = new SqlCommand(email, email_Open.con);
+            email_cmd.Parameters.AddWithValue("@UserEmail", ChangeHope_fc.newstr(Request.QueryString["UEmail"]) ?? string.Empty);
+            SqlDataReader email_res = email_cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            try
+            {
+                if (email_res.Read())
+                {
+                    flag = true;
+                }
+            }
+            catch
+            {
+                flag = true;
+            }
+            finally
+            {
+                email_res.Close();
+                email_res.Dispose();
+            }
+            Response.Write(flag.ToString());
+        }
+    }
+}
