@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using DrabeTra;
+using ChangeHope;
 public partial class Admin_YX_user_CheckUserName :System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
@@ -18,12 +18,12 @@ public partial class Admin_YX_user_CheckUserName :System.Web.UI.Page
 
             string sql = "select * from YX_UserInfo where YX_User=@name";
 
-            DrabeTra.YX_sql excode = new DrabeTra.YX_sql();
+            ChangeHope.YX_sql excode = new ChangeHope.YX_sql();
 
             excode.Open();
 
             SqlCommand cmd = new SqlCommand(sql, excode.con);
-            cmd.Parameters.AddWithValue("@name", DrabeTra_fc.newstr(Request.QueryString["Uname"]) ?? "");
+            cmd.Parameters.AddWithValue("@name", ChangeHope_fc.newstr(Request.QueryString["Uname"]) ?? "");
             SqlDataReader sdr = cmd.ExecuteReader();
             try
             {

@@ -7,12 +7,12 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using DrabeTra;
+using ChangeHope;
 
 public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
 {
-    DrabeTra.YX_sql Exc_sql = new DrabeTra.YX_sql();
-    DrabeTra.DrabeTra_CMS Cms = new DrabeTra.DrabeTra_CMS();
+    ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
+    ChangeHope.ChangeHope_CMS Cms = new ChangeHope.ChangeHope_CMS();
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Page.Title = Application["http"].ToString();
@@ -42,13 +42,13 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         switch (strControl)
         {
             case "Ok":
-                if (UpdateStat(DrabeTra_fc.Checknumber(Request["UserId"])) == 1)
+                if (UpdateStat(ChangeHope_fc.Checknumber(Request["UserId"])) == 1)
                 {
-                    DrabeTra_fc.Show_Msg("操作成功", "YX_AdminUser.aspx");
+                    ChangeHope_fc.Show_Msg("操作成功", "YX_AdminUser.aspx");
                 }
                 else
                 {
-                    DrabeTra_fc.Show_Msg("操作失败");
+                    ChangeHope_fc.Show_Msg("操作失败");
                 }
                 break;
             case "goin":
@@ -99,7 +99,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
                 {
                     Exc_sql.YX_ExecSql(s);
                     Exc_sql.Close();
-                    DrabeTra_fc.Show_Msg("删除用户成功", "YX_AdminUser.aspx");
+                    ChangeHope_fc.Show_Msg("删除用户成功", "YX_AdminUser.aspx");
                 }
                 catch { }
                 HttpContext.Current.Response.End();
@@ -107,7 +107,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
             }
             catch
             {
-                DrabeTra_fc.Show_Msg("删除用户错误");
+                ChangeHope_fc.Show_Msg("删除用户错误");
                 HttpContext.Current.Response.End();
 
             }
@@ -120,7 +120,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     private void SH(int ID)
     {
         string sqlstring = "update YX_UserInfo set YX_SHE=0,YX_ShopOkDay=180 where YX_UserID=" + ID;
-        DrabeTra.YX_sql Exc_sql = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         Exc_sql.Open();
         Exc_sql.YX_ExecSql(sqlstring);
         Exc_sql.Close();
@@ -130,7 +130,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     private void DJ(int ID)
     {
         string sqlstring = "update YX_UserInfo set YX_DJ=1 where YX_UserID=" + ID;
-        DrabeTra.YX_sql Exc_sql = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         Exc_sql.Open();
         Exc_sql.YX_ExecSql(sqlstring);
         Exc_sql.Close();
@@ -357,7 +357,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     protected void Button2_Click(object sender, EventArgs e)
     {
 
-        DrabeTra.YX_sql Exc_sql = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         Exc_sql.Open();
         string Id = SafeIdList(Request.Form["YX_CH"]);
         string sqlStr = "";
@@ -391,7 +391,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     public string SelRank(int id)
     {
 
-        string Rank = SolsaLio_DB.Retint("Select YX_Rankname from YX_UserRank where YX_ID=" + id);
+        string Rank = ChangHope_DB.Retint("Select YX_Rankname from YX_UserRank where YX_ID=" + id);
         return Rank;
     }
     protected void Button1_Click2(object sender, EventArgs e)
@@ -399,19 +399,19 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         string username = AddUserName.Value;
         if (IsAgain(username))
         {
-            DrabeTra_fc.Show_Msg("该用户名已经存在！请出新填写");
+            ChangeHope_fc.Show_Msg("该用户名已经存在！请出新填写");
         }
         else
         {
             VipReg();
         }
-        DrabeTra_fc.Show_Msg("操作成功！", "YX_AdminUser.aspx?Flag=Add");
+        ChangeHope_fc.Show_Msg("操作成功！", "YX_AdminUser.aspx?Flag=Add");
 
     }
     private void bindUser()
     {
 
-        DrabeTra.YX_sql Exc_sql = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         Exc_sql.Open();
         string userRank = "select * from YX_UserRank";
         SqlCommand cmd2 = new SqlCommand(userRank, Exc_sql.con);
@@ -432,7 +432,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     protected bool IsAgain(string userName)
     {
-        DrabeTra.YX_sql con = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql con = new ChangeHope.YX_sql();
         bool has = false;
         try
         {
@@ -462,7 +462,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     protected void VipReg()
     {
-        DrabeTra.YX_sql con = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql con = new ChangeHope.YX_sql();
         try
         {
             con.Open();
@@ -473,7 +473,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         }
         string Pwd = FormsAuthentication.HashPasswordForStoringInConfigFile("123456", "md5");
         string Sql = "insert into YX_UserInfo([YX_User],YX_UserPassWd,YX_UserTname,YX_UserPwdQuestion,YX_UserAnswer,YX_UserEmail)" +
-            "values('" + DrabeTra_fc.newstr(AddUserName.Value) + "','" + Pwd + "'," + DropDownList2.SelectedValue + ",'123','123','member@mail.example')";
+            "values('" + ChangeHope_fc.newstr(AddUserName.Value) + "','" + Pwd + "'," + DropDownList2.SelectedValue + ",'123','123','member@mail.example')";
         SqlCommand cmd = new SqlCommand(Sql, con.con);
         try
         {
@@ -488,7 +488,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     private void insert_bbs()
     {
-        DrabeTra.YX_sql Sql = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql Sql = new ChangeHope.YX_sql();
         try
         {
             Sql.Open();
@@ -539,7 +539,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     private void checkShop(int uid)      //审核店铺开通
     {
-        DrabeTra.YX_sql Exc_sql = new DrabeTra.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         string sql = "select YX_SHOPUserID From YX_Shop where YX_SHOPUserID= " + uid;
         Exc_sql.Open();
         if (Exc_sql.YX_GetObj(sql) == null)
@@ -550,7 +550,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
             sql = "insert into YX_SHOP (YX_SHOPUserID,YX_SHOPuser,YX_SHOPFlag,YX_shopTemplate) values (" + uid + ",'" + userName.Replace("'", "''") + "'," + Flag + "," + shopTemp + ")";
             Exc_sql.YX_ExecSql(sql);
             Exc_sql.Close();
-            DrabeTra_fc.Show_Msg("操作成功", "YX_AdminUser.aspx");
+            ChangeHope_fc.Show_Msg("操作成功", "YX_AdminUser.aspx");
         }
     }
     public string GetSringStat(object sta, int id, object userrank)    //判断查看店铺

@@ -8,11 +8,11 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using DrabeTra;
+using ChangeHope;
 
 public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
 {
-    DrabeTra.YX_sql Exsql = new DrabeTra.YX_sql();
+    ChangeHope.YX_sql Exsql = new ChangeHope.YX_sql();
     private string passwd = "";
     public string prov = "";
     public string city = "";
@@ -90,8 +90,8 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
             viprealname.Text = dr["YX_UserTname"].ToString();
             Fax.Text = dr["YX_Fax"].ToString();
 
-            prov = DrabeTra_fc.ret_Arry(dr["YX_Area"].ToString())[0];
-            city = DrabeTra_fc.ret_Arry(dr["YX_Area"].ToString())[1];
+            prov = ChangeHope_fc.ret_Arry(dr["YX_Area"].ToString())[0];
+            city = ChangeHope_fc.ret_Arry(dr["YX_Area"].ToString())[1];
 
             TextBox1.Text = dr["yx_sfz"].ToString();
 
@@ -201,7 +201,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         {
             YX_Authentication = 0; 
         }
-        string str_area = DrabeTra_fc.newstr(Request["prov"]) + "," + DrabeTra_fc.newstr(Request["city"]); 
+        string str_area = ChangeHope_fc.newstr(Request["prov"]) + "," + ChangeHope_fc.newstr(Request["city"]); 
 
         if (ClearInputString(vippassword.Text.ToString(), vippassword.Text.ToString().Length) != "")
         {
@@ -212,7 +212,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         }
         if (DropDownList1.SelectedValue == "2" && CheckBox1.SelectedIndex == 1)
         {
-            checkShop(DrabeTra_fc.Checknumber(Request.QueryString["YX_MID"]));
+            checkShop(ChangeHope_fc.Checknumber(Request.QueryString["YX_MID"]));
         }
         try
         {
@@ -254,7 +254,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         queststr.Append(",YX_UserPwdQuestion=@question");
         queststr.Append(",YX_UserSex='" + ClearInputString(vipsex.Text.ToString(), vipsex.Text.Length) + "'");
         queststr.Append(",YX_UserTel='" + ClearInputString(viptel.Text.ToString(), viptel.Text.Length) + "'");
-        queststr.Append(",YX_Fax='" + DrabeTra_fc.newstr(Fax.Text) + "'");
+        queststr.Append(",YX_Fax='" + ChangeHope_fc.newstr(Fax.Text) + "'");
         queststr.Append(",YX_UserTname='" + ClearInputString(viprealname.Text.ToString(), viprealname.Text.Length) + "'");
         queststr.Append(",YX_JF=" + Convert.ToInt16(JF.Text) + "");
         queststr.Append(",YX_Authentication=" + YX_Authentication);
@@ -274,7 +274,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
             mysqlcom1.ExecuteNonQuery();//执行没有返回结果集的方法
             if (password != "")//更改了密码
             {
-                    mySQL1 = "update DNT_users set password='" + password + "' where username='" + (Exsql.YX_GetObj("select yx_user from YX_UserInfo where YX_UserID=" + DrabeTra_fc.Checknumber(Request.QueryString["YX_MID"]) + "")).ToString().Replace("'", "''") + "'";
+                    mySQL1 = "update DNT_users set password='" + password + "' where username='" + (Exsql.YX_GetObj("select yx_user from YX_UserInfo where YX_UserID=" + ChangeHope_fc.Checknumber(Request.QueryString["YX_MID"]) + "")).ToString().Replace("'", "''") + "'";
                     Exsql.YX_ExecSql(mySQL1);//同步论坛密码
                
             }
@@ -304,7 +304,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
             sqlStr = "insert into YX_SHOP (YX_SHOPUserID,YX_SHOPuser,YX_SHOPFlag,YX_shopTemplate) values ("
                                 + uid + ",'" + username.Replace("'", "''") + "'," + YX_SHOPFlag + "," + tempTemplateID + ")";
             Exsql.YX_ExecSql(sqlStr);
-            DrabeTra_fc.Show_Msg("操作成功", "YX_UserEdit.aspx");
+            ChangeHope_fc.Show_Msg("操作成功", "YX_UserEdit.aspx");
             
         }
 
