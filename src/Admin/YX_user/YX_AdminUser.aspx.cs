@@ -23,7 +23,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         if (strFlag == "Add")
         {
             Panel1.Visible = false;
-            bindUser();
+            if (!IsPostBack) bindUser();
             insert_bbs();
         }
         if (strGetSession == "ZZ")
@@ -220,8 +220,8 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
             DropDownList2.DataSource = dsTest;
             DropDownList2.DataTextField = "YX_Rankname";
             DropDownList2.DataValueField = "YX_ID";
-            DropDownList2.SelectedIndex = Convert.ToInt16(Request.QueryString["YX_Rank"]) - 1;
-            DropDownList2.DataBind();
+            if (!IsPostBack) DropDownList2.SelectedIndex = Convert.ToInt16(Request.QueryString["YX_Rank"]) - 1;
+            if (!IsPostBack) DropDownList2.DataBind();
 
             cmd2.Dispose();
             DataAdapter.Dispose();
@@ -252,14 +252,14 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         Label2.Text = "共有" + pds.DataSourceCount + "条记录　" + pds.PageSize + "/页";
         if (!pds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (Convert.ToInt32(curpage) - 1) + "&Stat=" + Request["Stat"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (Convert.ToInt32(curpage) - 1) + "&Stat=" + Request["Stat"];
         }
-        start.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&iPage=1&Stat=" + Request["Stat"];
+        start.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=1&Stat=" + Request["Stat"];
         if (!pds.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (Convert.ToInt32(curpage) + 1) + "&Stat=" + Request["Stat"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (Convert.ToInt32(curpage) + 1) + "&Stat=" + Request["Stat"];
         }
-        max.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + pds.PageCount + "&Stat=" + Request["Stat"];
+        max.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + pds.PageCount + "&Stat=" + Request["Stat"];
         if (!IsPostBack)
             for (int i = 1; i < pds.PageCount + 1; i++)
             {
@@ -275,7 +275,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         switch (Request["Stat"])
         {
             case "reging":
-                sqlstring = "select * from YX_UserInfo where YX_Authentication=0 ";
+                sqlstring = "select * from YX_UserInfo where YX_Authentication=2 ";
                 break;
             case "regOk":
                 sqlstring = "select * from YX_UserInfo where YX_Authentication=1 ";
@@ -318,14 +318,14 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         Label2.Text = "共有" + pds.DataSourceCount + "条记录　" + pds.PageSize + "/页";
         if (!pds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (Convert.ToInt32(curpage) - 1) + "&Stat=" + Request["Stat"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (Convert.ToInt32(curpage) - 1) + "&Stat=" + Request["Stat"];
         }
-        start.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&iPage=1&Stat=" + Request["Stat"];
+        start.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=1&Stat=" + Request["Stat"];
         if (!pds.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (Convert.ToInt32(curpage) + 1) + "&Stat=" + Request["Stat"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (Convert.ToInt32(curpage) + 1) + "&Stat=" + Request["Stat"];
         }
-        max.NavigateUrl = Request.CurrentExecutionFilePath + "?searchkey=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + pds.PageCount + "&Stat=" + Request["Stat"];
+        max.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + pds.PageCount + "&Stat=" + Request["Stat"];
         if (!IsPostBack)
             for (int i = 1; i < pds.PageCount + 1; i++)
             {
@@ -472,7 +472,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
             Response.Write("数据库连接失败！<br>" + e.Message);
         }
         string Pwd = FormsAuthentication.HashPasswordForStoringInConfigFile("123456", "md5");
-        string Sql = "insert into YX_UserInfo([YX_User],YX_UserPassWd,YX_UserTname,YX_UserPwdQuestion,YX_UserAnswer,YX_UserEmail)" +
+        string Sql = "insert into YX_UserInfo([YX_User],YX_UserPassWd,YX_UserRank,YX_UserPwdQuestion,YX_UserAnswer,YX_UserEmail)" +
             "values('" + ChangeHope_fc.newstr(AddUserName.Value) + "','" + Pwd + "'," + DropDownList2.SelectedValue + ",'123','123','member@mail.example')";
         SqlCommand cmd = new SqlCommand(Sql, con.con);
         try
@@ -588,7 +588,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     private string SafeIdList(string ids)
     {
-        if (string.IsNullOrEmpty(ids)) return ids;
+        if (string.IsNullOrEmpty(ids)) return "";
         string[] parts = ids.Split(',');
         for (int i = 0; i < parts.Length; i++)
         {
