@@ -94,7 +94,7 @@ public partial class Admin_YX_user_YX_Adminarea : System.Web.UI.Page
                 ChangeHope.ChangeHope_fc.Show_Msg("所在地区下还有商品,请先删除商品后才能删除本地区！", "YX_Adminarea.aspx?YX_FS=admin");
                 Response.End();
             }
-            YX_strsql = "select yx_id from yx_userinfo where yx_sf=" + delid + " or yx_cs=" + delid + "";
+            YX_strsql = "select yx_userid from yx_userinfo where yx_sf=" + delid + " or yx_cs=" + delid + "";
             YX_int = Exsql.YX_Execint(YX_strsql);
             if (YX_int != 0)
             {

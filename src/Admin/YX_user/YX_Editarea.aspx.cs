@@ -53,7 +53,7 @@ public partial class Admin_YX_user_YX_Editarea : System.Web.UI.Page
         SqlCommand Mycom = new SqlCommand(str, Exsql.con);
         Mycom.Parameters.AddWithValue("@areaName", ChangeHope_fc.newstr(TextBox1.Text) ?? string.Empty);
         Mycom.ExecuteNonQuery();
-        ChangeHope_fc.Show_Msg("操作成功！", "yx_Adminarea.aspx?YX_FS=admin");
+        ChangeHope_fc.Show_Msg("操作成功！", "YX_Adminarea.aspx?YX_FS=admin");
         Exsql.Close();
     }
 }
