@@ -116,7 +116,7 @@ public partial class Admin_YX_user_YX_AdminUserLp : System.Web.UI.Page
     protected void sic(object sender, EventArgs e)
     {
         string YX_strsql = "";
-        if (Request["Cod"] == "OK")
+        if (Request["Cod"] == "Ok")
         {
             YX_strsql = "select * from YX_OKJp where YX_LpStat=1 order by YX_ID desc";
         }
