@@ -19,11 +19,12 @@ public class Site : IDisposable
     public const string Url = "http://127.0.0.1:8080/Admin/";
     public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
     readonly Process start;
+    readonly string db = Path.Combine(Path.GetTempPath(), "yx_test_" + Guid.NewGuid().ToString("N") + ".db");
 
     public Site()
     {
         ProcessStartInfo info = new ProcessStartInfo("bash", Path.Combine(Root, "start.sh")) { UseShellExecute = false };
-        info.EnvironmentVariables["YX_DB"] = Path.Combine(Path.GetTempPath(), "yx_test_" + Guid.NewGuid().ToString("N") + ".db");
+        info.EnvironmentVariables["YX_DB"] = db;
         start = Process.Start(info);
         for (int i = 0; i < 300; i++)
         {
@@ -38,6 +39,7 @@ public class Site : IDisposable
     {
         Process.Start("kill", "-TERM " + start.Id).WaitForExit();
         start.WaitForExit(60000);
+        File.Delete(db);
     }
 
     public class Answer
