@@ -38,7 +38,7 @@ public partial class Admin_YX_Product_YX_Upfile : System.Web.UI.Page
     public string sjname()
     {
         string strDay = null;
-        strDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString() + DateTime.Now.TimeOfDay.Hours.ToString() + DateTime.Now.TimeOfDay.Minutes.ToString() + DateTime.Now.TimeOfDay.Milliseconds.ToString();
+        strDay = DateTime.Now.ToString("yyyyMMddHHmmssfff");
 
         return strDay;
     }
