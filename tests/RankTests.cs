@@ -13,7 +13,7 @@ public class RankTests
 
     static int AddRank(string name, string discount)
     {
-        Site.Post(Site.Get(Page + "?YX_FS=Add"), "YX_fcname", name, "YX_fcurl", discount, "Button1", "添加");
+        Site.Post(Site.Get(Page + "?YX_FS=Add"), "YX_fcname", name, "YX_fcurl", discount, "YX_fctel", "50000", "Button1", "添加");
         return Convert.ToInt32(Site.Db("select YX_ID from YX_UserRank where YX_Rankname='" + name + "'"));
     }
 
@@ -41,6 +41,7 @@ public class RankTests
         Site.Db("insert into YX_Product (YX_ProDZ) values ('" + Discounts(n) + "')");
         int product = Convert.ToInt32(Site.Db("select max(YX_ID) from YX_Product"));
         Assert.Equal(n + 1, AddRank("金牌会员", "9.5"));
+        Assert.Equal(50000, Convert.ToInt32(Site.Db("select YX_MaxMoney from YX_UserRank where YX_ID=" + (n + 1))));
         Assert.Equal(Discounts(n) + ",9.5", Site.Db("select YX_ProDZ from YX_Product where YX_ID=" + product));
         Assert.Contains("此会员级别已经存在", Site.Post(Site.Get(Page + "?YX_FS=Add"), "YX_fcname", "金牌会员", "YX_fcurl", "8", "Button1", "添加").Body);
         Assert.Equal(n + 1, Ranks());
@@ -67,11 +68,14 @@ public class RankTests
         int n = Ranks();
         Site.Db("insert into YX_Product (YX_ProDZ) values ('" + Discounts(n) + "')");
         int product = Convert.ToInt32(Site.Db("select max(YX_ID) from YX_Product"));
+        Site.Db("insert into YX_Product (YX_ProDZ) values ('')");
         Assert.EndsWith("YX_user/YX_UserRank.aspx", Site.Get(Page + "?YX_FS=Del&YX_MID=" + third).Location);
         Assert.Null(Site.Db("select YX_ID from YX_UserRank where YX_Rankname='del_rank3'"));
         Assert.Equal(third, Convert.ToInt32(Site.Db("select YX_ID from YX_UserRank where YX_Rankname='del_rank4'")));
         Assert.Equal(Discounts(n).Replace("," + third + ",", ","), Site.Db("select YX_ProDZ from YX_Product where YX_ID=" + product));
         Assert.Contains("该项目不准删除", Site.Get(Page + "?YX_FS=Del&YX_MID=1").Body);
+        Assert.Equal(n - 1, Ranks());
+        Assert.EndsWith("YX_user/YX_UserRank.aspx", Site.Post(Site.Get(Page), "Button2", "删除所选").Location);
         Assert.Equal(n - 1, Ranks());
         Site.Post(Site.Get(Page), "YX_CH", third.ToString(), "Button2", "删除所选");
         Assert.Null(Site.Db("select YX_ID from YX_UserRank where YX_Rankname='del_rank4'"));

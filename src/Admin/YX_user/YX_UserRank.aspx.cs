@@ -38,7 +38,7 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 	public string[] GetTagID(string stemp)
 	{
 
-		string[] st=null;
+		string[] st=new string[0];
 
 		try
 		{		
@@ -118,7 +118,10 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 								}
 							}						
 							
-							mrow=mrow.Substring(0,Convert.ToInt32(mrow.Length.ToString())-1);
+							if(mrow!="")
+							{
+								mrow=mrow.Substring(0,Convert.ToInt32(mrow.Length.ToString())-1);
+							}
                    
 							string Per="update YX_Product set YX_ProDZ='"+mrow+"' where YX_ID="+row[0].ToString();
 							Exc_sql.Executesql(Per);
@@ -358,7 +361,7 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 		Exc_sql.Open();
 		string SQLstr="";
 		string SQLid=Request.Form["YX_CH"];
-		string[] idlist=(SQLid==null?"":SQLid).Split(',');
+		string[] idlist=(SQLid==null?"0":SQLid).Split(',');
 		for(int n=0;n<idlist.Length;n++)
 		{
 			idlist[n]=Convert.ToInt32(idlist[n]).ToString();
@@ -412,7 +415,7 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 		mycom.Parameters["@YX_SJMoney"].Value=YX_fclxsstr;
 		mycom.Parameters.Add(new SqlParameter("@YX_SFSJ",SqlDbType.Float));
 		mycom.Parameters["@YX_SFSJ"].Value=YX_sfsj;
-		mycom.Parameters.Add(new SqlParameter("@YX_MaxMoney",SqlDbType.SmallInt));
+		mycom.Parameters.Add(new SqlParameter("@YX_MaxMoney",SqlDbType.Float));
 		mycom.Parameters["@YX_MaxMoney"].Value=YX_fctelstr;
 		mycom.Parameters.Add(new SqlParameter("@YX_ID",SqlDbType.Int));
 		mycom.Parameters["@YX_ID"].Value=YX_Nid+1;
