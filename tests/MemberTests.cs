@@ -33,7 +33,7 @@ public class MemberTests
     [Fact]
     public void SearchAndWaitingListStayFilteredOnLaterPages()
     {
-        for (int i = 0; i < 21; i++) Site.Member("page_hit" + i, ",YX_Authentication", ",2");
+        for (int i = 0; i < 21; i++) Site.Member("page_hit" + i, ",YX_Authentication,YX_SHE", ",2,1");
         Site.Member("page_other");
         Site.Answer first = Site.Get(Page + "?Stat=search&searchtype=2&keyword=page_hit");
         Assert.Equal(20, Rows(first));
@@ -46,6 +46,8 @@ public class MemberTests
         Assert.DoesNotContain("page_other", picked.Body);
         int waiting = Convert.ToInt32(Site.Db("select count(*) from YX_UserInfo where YX_Authentication=2"));
         Assert.Equal(waiting - 20, Rows(Site.Post(Site.Get(Page + "?Stat=reging"), "__EVENTTARGET", "iPage", "iPage", "2")));
+        int approved = Convert.ToInt32(Site.Db("select count(*) from YX_UserInfo where YX_SHE=1"));
+        Assert.Equal(approved - 20, Rows(Site.Post(Site.Get(Page + "?Stat=search&searchtype=3&keyword=page_other"), "__EVENTTARGET", "iPage", "iPage", "2")));
     }
 
     [Fact]
@@ -56,14 +58,17 @@ public class MemberTests
         Assert.Equal(2, Convert.ToInt32(Site.Db("select YX_UserRank from YX_UserInfo where YX_User='add_new'")));
         Assert.Equal("E10ADC3949BA59ABBE56E057F20F883E", Site.Db("select YX_UserPassWd from YX_UserInfo where YX_User='add_new'"));
         Assert.Equal(1, Convert.ToInt32(Site.Db("select count(*) from bbs_user where name='add_new'")));
-        Assert.Contains("该用户名已经存在", Site.Post(form, "AddUserName", "add_new", "DropDownList2", "1", "Button1", "添加").Body);
+        string taken = Site.Post(form, "AddUserName", "add_new", "DropDownList2", "1", "Button1", "添加").Body;
+        Assert.Contains("该用户名已经存在", taken);
+        Assert.DoesNotContain("操作成功", taken);
         Assert.Equal(1, Convert.ToInt32(Site.Db("select count(*) from YX_UserInfo where YX_User='add_new'")));
+        Assert.Equal(1, Convert.ToInt32(Site.Db("select count(*) from bbs_user where name in ('add_new', '')")));
     }
 
     [Fact]
     public void ApprovesShopAndFreezesOneMember()
     {
-        int id = Site.Member("zz_member", ",YX_SHE", ",1");
+        int id = Site.Member("zz_member", ",YX_UserID,YX_SHE", ",40000,1");
         Assert.EndsWith("YX_user/YX_AdminUser.aspx", Site.Get(Page + "?YX_FS=ZZ&Flag=1&YX_MID=" + id).Location);
         Assert.Equal(180, Convert.ToInt32(Site.Db("select YX_ShopOkDay from YX_UserInfo where YX_UserID=" + id)));
         Assert.Equal(0, Convert.ToInt32(Site.Db("select YX_SHE from YX_UserInfo where YX_UserID=" + id)));
@@ -129,7 +134,9 @@ public class MemberTests
         string url = "YX_user/YX_UserEdit.aspx?YX_MID=" + id + "&YX_Rank=1";
         Site.Answer form = Site.Get(url);
         Assert.Contains("edit_member", form.Body);
-        Assert.EndsWith("YX_user/YX_AdminUser.aspx", Site.Post(form, "vipemail", "new@mail.example", "modiinfo", "保存").Location);
+        Assert.EndsWith("YX_user/YX_AdminUser.aspx", Site.Post(form, "vipemail", "new@mail.example", "JF", "40000", "modiinfo", "保存").Location);
+        Assert.Equal(40000, Convert.ToInt32(Site.Db("select YX_JF from YX_UserInfo where YX_UserID=" + id)));
+        Assert.Contains("积分格式不正确", Site.Post(Site.Get(url), "JF", "1.5", "modiinfo", "保存").Body);
         Assert.Equal("new@mail.example", Site.Db("select YX_UserEmail from YX_UserInfo where YX_UserID=" + id));
         Assert.Equal("OLD", Site.Db("select YX_UserPassWd from YX_UserInfo where YX_UserID=" + id));
         Assert.Equal("OLD", Site.Db("select password from DNT_users where username='edit_member'"));

@@ -24,18 +24,17 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         {
             Panel1.Visible = false;
             if (!IsPostBack) bindUser();
-            insert_bbs();
         }
         if (strGetSession == "ZZ")
         {
             if (strFlag == "1")
             {
-                SH(Convert.ToInt16(strVar));
+                SH(Convert.ToInt32(strVar));
             }
             if (strFlag == "2")
             {
 
-                DJ(Convert.ToInt16(strVar));
+                DJ(Convert.ToInt32(strVar));
             }
         }
 
@@ -295,8 +294,29 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         if (searchkey != "")
             if (searchtype == "1")
                 sqlstring = sqlstring + " and yx_userid=" + Convert.ToInt32(searchkey);
-            else
+            else if (searchtype == "2")
                 sqlstring = sqlstring + " and yx_user like '%" + searchkey.Replace("'", "''") + "%'";
+        switch (searchtype)
+        {
+            case "3":
+                sqlstring += " and yx_she=1";
+                break;
+            case "4":
+                sqlstring += " and yx_she<>1";
+                break;
+            case "5":
+                sqlstring += " and yx_dj=1";
+                break;
+            case "6":
+                sqlstring += " and yx_dj<>1";
+                break;
+            case "7":
+                sqlstring += " and yx_userrank=(select yx_id from yx_userrank where yx_rankname like '%注册会员%')";
+                break;
+            case "8":
+                sqlstring += " and yx_userrank=(select yx_id from yx_userrank where yx_rankname like '%店铺会员%')";
+                break;
+        }
         sqlstring += " order by YX_UserID desc";
         Exc_sql.Open();
         SqlDataAdapter oda = new SqlDataAdapter(sqlstring, Exc_sql.con);
@@ -400,10 +420,12 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         if (IsAgain(username))
         {
             ChangeHope_fc.Show_Msg("该用户名已经存在！请出新填写");
+            Response.End();
         }
         else
         {
             VipReg();
+            insert_bbs();
         }
         ChangeHope_fc.Show_Msg("操作成功！", "YX_AdminUser.aspx?Flag=Add");
 

@@ -239,6 +239,12 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
             Response.Write("修改用户信息时出错！<br>" + "余额格式不正确");
             Response.End();
         }
+        int jf = 0;
+        if (!int.TryParse(JF.Text, out jf))
+        {
+            Response.Write("修改用户信息时出错！<br>" + "积分格式不正确");
+            Response.End();
+        }
         #region  其他信息
         queststr.Append(",YX_UserRank='" + DropDownList1.SelectedValue + "'");
         queststr.Append(",YX_ShopOkDay=" + Convert.ToInt32(DropDownList2.SelectedValue) + "");  //店铺店铺续费时间
@@ -256,7 +262,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         queststr.Append(",YX_UserTel='" + ClearInputString(viptel.Text.ToString(), viptel.Text.Length) + "'");
         queststr.Append(",YX_Fax='" + ChangeHope_fc.newstr(Fax.Text) + "'");
         queststr.Append(",YX_UserTname='" + ClearInputString(viprealname.Text.ToString(), viprealname.Text.Length) + "'");
-        queststr.Append(",YX_JF=" + Convert.ToInt16(JF.Text) + "");
+        queststr.Append(",YX_JF=" + jf + "");
         queststr.Append(",YX_Authentication=" + YX_Authentication);
         queststr.Append(",YX_sfz='" + ClearInputString(TextBox1.Text.ToString(), TextBox1.Text.Length) + "'");
         queststr.Append(",YX_Money=" + temp);
