@@ -30,7 +30,7 @@ public class GiftTests
     [Fact]
     public void SendsGiftAndMessagesTheMember()
     {
-        int member = Site.Member("送礼会员"), gift = Gift("送礼会员", 0);
+        int member = Site.Member("送礼会员", ",YX_UserID", ",50000"), gift = Gift("送礼会员", 0);
         Assert.Contains("username=%e9%80%81", Site.Get(Page).Body);
         Assert.Contains("操作成功", Site.Get(Page + "?Cod=Send&YX_MID=" + gift + "&username=%E9%80%81%E7%A4%BC%E4%BC%9A%E5%91%98").Body);
         Assert.Equal(1, Convert.ToInt32(Site.Db("select YX_LpStat from YX_OKJp where YX_ID=" + gift)));
@@ -40,7 +40,8 @@ public class GiftTests
     [Fact]
     public void DeletesGift()
     {
-        int gift = Gift("gift_del", 0);
+        int gift = 40000;
+        Site.Db("insert into YX_OKJp (YX_ID, YX_User, YX_LpName, YX_LpStat) values (40000, 'gift_del', '茶杯', 0)");
         Site.Get(Page + "?YX_FS=Del&YX_MID=" + gift);
         Assert.Null(Site.Db("select YX_ID from YX_OKJp where YX_ID=" + gift));
     }
@@ -48,13 +49,9 @@ public class GiftTests
     [Fact]
     public void ListsAndDeletesFavourites()
     {
-        string ids = "";
+        string[] id = { "40000", "40001", "40002" };
         for (int i = 0; i < 3; i++)
-        {
-            Site.Db("insert into YX_Collection (YX_User, YX_ProName) values ('fav_user', '收藏" + i + "')");
-            ids += Site.Db("select max(YX_ID) from YX_Collection") + ",";
-        }
-        string[] id = ids.Split(',');
+            Site.Db("insert into YX_Collection (YX_ID, YX_User, YX_ProName) values (" + id[i] + ", 'fav_user', '收藏" + i + "')");
         Site.Answer list = Site.Get("YX_user/YX_UserCollection.aspx");
         Assert.Contains("收藏2", list.Body);
         Site.Get("YX_user/YX_UserCollection.aspx?YX_FS=Del&YX_MID=" + id[0]);

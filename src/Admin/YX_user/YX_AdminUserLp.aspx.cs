@@ -14,16 +14,16 @@ public partial class Admin_YX_user_YX_AdminUserLp : System.Web.UI.Page
     {
         if (Request["YX_FS"] == "Del")
         {
-            string strsql = "delete from YX_OKJp where YX_ID=" + Convert.ToInt16(Request["YX_MID"]);
+            string strsql = "delete from YX_OKJp where YX_ID=" + Convert.ToInt32(Request["YX_MID"]);
             Exsql.YX_ExecSql(strsql);
             ChangeHope.ChangeHope_fc.Show_Msg("操作成功", "YX_AdminUserLp.aspx");
         }
         if (Request["Cod"] == "Send")
         {
             Exsql.Open();
-            int ToID = Convert.ToInt16(Exsql.YX_Execint("select YX_UserID from YX_UserInfo where YX_User='" + (Request["username"] ?? "").Replace("'", "''") + "'"));
+            int ToID = Convert.ToInt32(Exsql.YX_Execint("select YX_UserID from YX_UserInfo where YX_User='" + (Request["username"] ?? "").Replace("'", "''") + "'"));
             Exsql.Close();
-            string Bd = "Update YX_OKJp set YX_LpStat=1 where YX_ID=" + Convert.ToInt16(Request["YX_MID"]);
+            string Bd = "Update YX_OKJp set YX_LpStat=1 where YX_ID=" + Convert.ToInt32(Request["YX_MID"]);
             Exsql.Open();
             try
             {
@@ -34,7 +34,7 @@ public partial class Admin_YX_user_YX_AdminUserLp : System.Web.UI.Page
                 cados.Parameters.Add(new SqlParameter("@Yx_UserName", SqlDbType.VarChar, 50));
                 cados.Parameters.Add(new SqlParameter("@Yx_Title", SqlDbType.VarChar, 50));
                 cados.Parameters.Add(new SqlParameter("@Yx_Content", SqlDbType.VarChar, 300));
-                cados.Parameters.Add(new SqlParameter("@Yx_SendID", SqlDbType.SmallInt));
+                cados.Parameters.Add(new SqlParameter("@Yx_SendID", SqlDbType.Int));
                 cados.Parameters[0].Value = Request["username"];
                 cados.Parameters[1].Value = "礼品赠送消息";
                 cados.Parameters[2].Value = "本站已经把礼品发送出去，请注意查收！谢谢！<br>－－管理员";

@@ -24,7 +24,7 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
             if (str == "Del")
             {
                 Exc_sql.Open();
-                strs = "delete from YX_Collection where YX_ID=" + Convert.ToInt16(mid); 
+                strs = "delete from YX_Collection where YX_ID=" + Convert.ToInt32(mid); 
                 Exc_sql.YX_ExecSql(strs);
                 Exc_sql.Close();
                 Response.Redirect("YX_UserCollection.aspx");
