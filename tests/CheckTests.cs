@@ -6,16 +6,16 @@ public class CheckTests
     [Fact]
     public void UserNameCheckAnswersTrueWhenTaken()
     {
-        Site.Member("check_user");
-        Assert.Equal("True", Site.Get("YX_user/CheckUserName.aspx?Uname=check_user").Body);
+        Site.Member("check_o''user");
+        Assert.Equal("True", Site.Get("YX_user/CheckUserName.aspx?Uname=check_o'user").Body);
         Assert.Equal("False", Site.Get("YX_user/CheckUserName.aspx?Uname=check_free").Body);
     }
 
     [Fact]
     public void EmailCheckAnswersTrueWhenTaken()
     {
-        Site.Member("check_mail", ",YX_UserEmail", ",'taken@mail.example'");
-        Assert.Equal("True", Site.Get("YX_user/CheckUserEmail.aspx?UEmail=taken@mail.example").Body);
+        Site.Member("check_mail", ",YX_UserEmail", ",'o''taken@mail.example'");
+        Assert.Equal("True", Site.Get("YX_user/CheckUserEmail.aspx?UEmail=o'taken@mail.example").Body);
         Assert.Equal("False", Site.Get("YX_user/CheckUserEmail.aspx?UEmail=free@mail.example").Body);
     }
 }

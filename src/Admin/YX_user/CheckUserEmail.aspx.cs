@@ -21,7 +21,7 @@ public partial class Admin_YX_user_CheckUserEmail : System.Web.UI.Page
             ChangeHope.YX_sql email_Open = new ChangeHope.YX_sql();
             email_Open.Open();
             SqlCommand email_cmd = new SqlCommand(email, email_Open.con);
-            email_cmd.Parameters.AddWithValue("@UserEmail", ChangeHope_fc.newstr(Request.QueryString["UEmail"]) ?? string.Empty);
+            email_cmd.Parameters.AddWithValue("@UserEmail", Request.QueryString["UEmail"] ?? string.Empty);
             SqlDataReader email_res = email_cmd.ExecuteReader(CommandBehavior.CloseConnection);
             try
             {

@@ -23,8 +23,8 @@ public partial class Admin_YX_user_CheckUserName :System.Web.UI.Page
             excode.Open();
 
             SqlCommand cmd = new SqlCommand(sql, excode.con);
-            cmd.Parameters.AddWithValue("@name", ChangeHope_fc.newstr(Request.QueryString["Uname"]) ?? "");
-            SqlDataReader sdr = cmd.ExecuteReader();
+            cmd.Parameters.AddWithValue("@name", Request.QueryString["Uname"] ?? "");
+            SqlDataReader sdr = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             try
             {
                 if (sdr.Read())
