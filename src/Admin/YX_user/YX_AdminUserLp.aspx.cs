@@ -21,7 +21,7 @@ public partial class Admin_YX_user_YX_AdminUserLp : System.Web.UI.Page
         if (Request["Cod"] == "Send")
         {
             Exsql.Open();
-            int ToID = Convert.ToInt32(Exsql.YX_Execint("select YX_UserID from YX_UserInfo where YX_User='" + (Request["username"] ?? "").Replace("'", "''") + "'"));
+            int ToID = Exsql.YX_Execint("select YX_UserID from YX_UserInfo where YX_User='" + (Request["username"] ?? "").Replace("'", "''") + "'");
             Exsql.Close();
             string Bd = "Update YX_OKJp set YX_LpStat=1 where YX_ID=" + Convert.ToInt32(Request["YX_MID"]);
             Exsql.Open();
