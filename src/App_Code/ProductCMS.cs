@@ -3,7 +3,7 @@ using System.Configuration;
 using System.Security.Cryptography;
 using System.Text;
 
-namespace RALTAFEN.ProductPages
+namespace ChangeHope.ProductPages
 {
     public class ProductCMS
     {

@@ -60,10 +60,10 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
 
                 if (GetLoginUserReader.Read())
                 {
-                    HttpCookie cookie = new HttpCookie(RALTAFEN.ProductPages.ProductCMS.GetCookieName());
-                    cookie.Values.Add("CH_username", RALTAFEN.ProductPages.ProductCMS.Encrypt(GetLoginUserReader[1].ToString()));
+                    HttpCookie cookie = new HttpCookie(ChangeHope.ProductPages.ProductCMS.GetCookieName());
+                    cookie.Values.Add("CH_username", ChangeHope.ProductPages.ProductCMS.Encrypt(GetLoginUserReader[1].ToString()));
                     cookie.Values.Add("CH_userid", GetLoginUserReader[0].ToString());
-                    cookie.Values.Add("CH_userrank", RALTAFEN.ProductPages.ProductCMS.Encrypt(GetLoginUserReader[2].ToString()));
+                    cookie.Values.Add("CH_userrank", ChangeHope.ProductPages.ProductCMS.Encrypt(GetLoginUserReader[2].ToString()));
                     cookie.HttpOnly = false;
                     Response.AppendCookie(cookie);
                 }
