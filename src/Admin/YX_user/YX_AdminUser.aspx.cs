@@ -159,11 +159,11 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
             }
             if (Request["keyword"] != null)
             {
-                searchkey = Request["keyword"].ToString();
+                searchkey = Request["keyword"];
             }
             if (Request["searchtype"] != null)
             {
-                searchtype = Request["searchtype"].ToString();
+                searchtype = Request["searchtype"];
             }
             if (Request["Stat"] == "search")
             {
@@ -251,12 +251,12 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         Label2.Text = "共有" + pds.DataSourceCount + "条记录　" + pds.PageSize + "/页";
         if (!pds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (Convert.ToInt32(curpage) - 1) + "&Stat=" + Request["Stat"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (curpage - 1) + "&Stat=" + Request["Stat"];
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=1&Stat=" + Request["Stat"];
         if (!pds.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (Convert.ToInt32(curpage) + 1) + "&Stat=" + Request["Stat"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (curpage + 1) + "&Stat=" + Request["Stat"];
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + pds.PageCount + "&Stat=" + Request["Stat"];
         if (!IsPostBack)
@@ -285,11 +285,11 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         }
         if (Request["keyword"] != null)
         {
-            searchkey = Request["keyword"].ToString();
+            searchkey = Request["keyword"];
         }
         if (Request["searchtype"] != null)
         {
-            searchtype = Request["searchtype"].ToString();
+            searchtype = Request["searchtype"];
         }
         if (searchkey != "")
             if (searchtype == "1")
@@ -338,12 +338,12 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         Label2.Text = "共有" + pds.DataSourceCount + "条记录　" + pds.PageSize + "/页";
         if (!pds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (Convert.ToInt32(curpage) - 1) + "&Stat=" + Request["Stat"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + (curpage - 1) + "&Stat=" + Request["Stat"];
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=1&Stat=" + Request["Stat"];
         if (!pds.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (Convert.ToInt32(curpage) + 1) + "&Stat=" + Request["Stat"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&ipage=" + (curpage + 1) + "&Stat=" + Request["Stat"];
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?keyword=" + searchkey + "&searchtype=" + searchtype + "&iPage=" + pds.PageCount + "&Stat=" + Request["Stat"];
         if (!IsPostBack)
@@ -465,7 +465,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
             Response.Write("数据库连接失败！<br>" + e1.Message);
         }
         SqlDataAdapter cmd = new SqlDataAdapter("select * from YX_UserInfo where YX_User=@user", con.con);
-        cmd.SelectCommand.Parameters.AddWithValue("@user", (object)userName ?? "");
+        cmd.SelectCommand.Parameters.AddWithValue("@user", userName ?? "");
         DataSet ds = new DataSet();
         cmd.Fill(ds, "tab3");
         DataTable dt = ds.Tables["tab3"];

@@ -94,12 +94,12 @@ public partial class Admin_YX_user_YX_AdminUserLp : System.Web.UI.Page
         this.Label2.Text = "共有" + pp.DataSourceCount.ToString() + "条记录　" + pp.PageSize + "/页";
         if (!pp.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (Convert.ToInt32(curpage) - 1) + "&Cod=" + Request["Cod"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (curpage - 1) + "&Cod=" + Request["Cod"];
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=1&Cod=" + Request["Cod"];
         if (!pp.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (Convert.ToInt32(curpage) + 1) + "&Cod=" + Request["Cod"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (curpage + 1) + "&Cod=" + Request["Cod"];
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + pp.PageCount + "&Cod=" + Request["Cod"];
         if (!IsPostBack)
@@ -145,12 +145,12 @@ public partial class Admin_YX_user_YX_AdminUserLp : System.Web.UI.Page
         this.Label2.Text = "共有" + pp.DataSourceCount.ToString() + "条记录　" + pp.PageSize + "/页";
         if (!pp.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (Convert.ToInt32(curpage) - 1) + "&Cod=" + Request["Cod"];
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (curpage - 1) + "&Cod=" + Request["Cod"];
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=1&Cod=" + Request["Cod"];
         if (!pp.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (Convert.ToInt32(curpage) + 1) + "&Cod=" + Request["Cod"];
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (curpage + 1) + "&Cod=" + Request["Cod"];
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + pp.PageCount + "&Cod=" + Request["Cod"];
         if (!IsPostBack)

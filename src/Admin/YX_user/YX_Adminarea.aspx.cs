@@ -117,7 +117,7 @@ public partial class Admin_YX_user_YX_Adminarea : System.Web.UI.Page
     }
     private PagedDataSource datalistbind(DataSet dst)
     {
-        string YX_FS = Convert.ToString(Request["YX_FS"]);
+        string YX_FS = Request["YX_FS"];
         int yx_parentid = Convert.ToInt32(Request["yx_parentid"]);
         PagedDataSource pp = new PagedDataSource();
         pp.DataSource = dst.Tables[0].DefaultView;
@@ -137,12 +137,12 @@ public partial class Admin_YX_user_YX_Adminarea : System.Web.UI.Page
         this.Label2.Text = "共有" + pp.DataSourceCount.ToString() + "条记录　" + pp.PageSize + "/页";
         if (!pp.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=" + (Convert.ToInt32(curpage) - 1);
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=" + (curpage - 1);
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=1";
         if (!pp.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&ipage=" + (Convert.ToInt32(curpage) + 1);
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&ipage=" + (curpage + 1);
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=" + pp.PageCount;
         if (!IsPostBack)
@@ -156,7 +156,7 @@ public partial class Admin_YX_user_YX_Adminarea : System.Web.UI.Page
     }
     protected void sic(object sender, EventArgs e)
     {
-        string YX_FS = Convert.ToString(Request["YX_FS"]);
+        string YX_FS = Request["YX_FS"];
         int yx_parentid = Convert.ToInt32(Request["yx_parentid"]);
         string YX_strsql;
         if (yx_parentid == 0)
@@ -188,12 +188,12 @@ public partial class Admin_YX_user_YX_Adminarea : System.Web.UI.Page
         this.Label2.Text = "共有" + pp.DataSourceCount.ToString() + "条记录　" + pp.PageSize + "/页";
         if (!pp.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=" + (Convert.ToInt32(curpage) - 1);
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=" + (curpage - 1);
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=1";
         if (!pp.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&ipage=" + (Convert.ToInt32(curpage) + 1);
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&ipage=" + (curpage + 1);
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?YX_FS=" + YX_FS + "&yx_parentid=" + yx_parentid + "&iPage=" + pp.PageCount;
         if (!IsPostBack)

@@ -78,12 +78,12 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
         //判断pagedatasource是否达到首页或末页
         if (!pds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (Convert.ToInt32(curpage) - 1);//不是首页则给上一页赋值
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (curpage - 1);//不是首页则给上一页赋值
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + 1;    //指定<<按钮的值
         if (!pds.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (Convert.ToInt32(curpage) + 1); //不是尾页则给下一页赋值
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (curpage + 1); //不是尾页则给下一页赋值
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + pds.PageCount;  //指定>>按钮的值
         //绑定跳转分页的下拉框
@@ -123,12 +123,12 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
         //判断pagedatasource是否达到首页或末页
         if (!pds.IsFirstPage)
         {
-            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (Convert.ToInt32(curpage) - 1);
+            prev.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + (curpage - 1);
         }
         start.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + 1;    //指定<<按钮的值
         if (!pds.IsLastPage)
         {
-            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (Convert.ToInt32(curpage) + 1);
+            next.NavigateUrl = Request.CurrentExecutionFilePath + "?ipage=" + (curpage + 1);
         }
         max.NavigateUrl = Request.CurrentExecutionFilePath + "?iPage=" + pds.PageCount;  //指定>>按钮的值
         //绑定跳转分页的下拉框

@@ -203,11 +203,11 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         }
         string str_area = ChangeHope_fc.newstr(Request["prov"]) + "," + ChangeHope_fc.newstr(Request["city"]); 
 
-        if (ClearInputString(vippassword.Text.ToString(), vippassword.Text.ToString().Length) != "")
+        if (ClearInputString(vippassword.Text, vippassword.Text.Length) != "")
         {
           
                 //使其加密成为config文件所认可的类型（这里为MD5）
-                password = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(ClearInputString(vippassword.Text.ToString(), vippassword.Text.ToString().Length), "md5");
+                password = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(ClearInputString(vippassword.Text, vippassword.Text.Length), "md5");
      
         }
         if (DropDownList1.SelectedValue == "2" && CheckBox1.SelectedIndex == 1)
@@ -224,7 +224,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         }
         StringBuilder queststr = new StringBuilder();
         queststr.Append("UPDATE YX_UserInfo SET ");
-        queststr.Append("YX_UserAddr='" + ClearInputString(vipaddr.Text.ToString(), vipaddr.Text.Length) + "'");
+        queststr.Append("YX_UserAddr='" + ClearInputString(vipaddr.Text, vipaddr.Text.Length) + "'");
         if (password != "")
         {
             queststr.Append(",YX_UserPassWd='" + password + "'");
@@ -248,23 +248,23 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         #region  其他信息
         queststr.Append(",YX_UserRank='" + DropDownList1.SelectedValue + "'");
         queststr.Append(",YX_ShopOkDay=" + Convert.ToInt32(DropDownList2.SelectedValue) + "");  //店铺店铺续费时间
-        queststr.Append(",YX_UserAnswer='" + ClearInputString(vipanswer.Text.ToString(), vipanswer.Text.Length) + "'");
-        queststr.Append(",YX_UserBrithday='" + ClearInputString(vipborn.Text.ToString(), vipborn.Text.Length) + "'");
-        queststr.Append(",YX_UserEmail='" + ClearInputString(vipemail.Text.ToString(), vipemail.Text.Length) + "'");
+        queststr.Append(",YX_UserAnswer='" + ClearInputString(vipanswer.Text, vipanswer.Text.Length) + "'");
+        queststr.Append(",YX_UserBrithday='" + ClearInputString(vipborn.Text, vipborn.Text.Length) + "'");
+        queststr.Append(",YX_UserEmail='" + ClearInputString(vipemail.Text, vipemail.Text.Length) + "'");
         queststr.Append(",YX_Area='" + str_area + "'");
-        queststr.Append(",YX_UserHttp='" + ClearInputString(viphome.Text.ToString(), viphome.Text.Length) + "'");
-        queststr.Append(",YX_Mobel='" + ClearInputString(vipmobile.Text.ToString(), vipmobile.Text.Length) + "'");
-        queststr.Append(",YX_UserMSN='" + ClearInputString(vipmsn.Text.ToString(), vipmsn.Text.Length) + "'");
-        queststr.Append(",YX_UserCode='" + ClearInputString(vippost.Text.ToString(), vippost.Text.Length) + "'");
-        queststr.Append(",YX_UserQQ='" + ClearInputString(vipqq.Text.ToString(), vipqq.Text.Length) + "'");
+        queststr.Append(",YX_UserHttp='" + ClearInputString(viphome.Text, viphome.Text.Length) + "'");
+        queststr.Append(",YX_Mobel='" + ClearInputString(vipmobile.Text, vipmobile.Text.Length) + "'");
+        queststr.Append(",YX_UserMSN='" + ClearInputString(vipmsn.Text, vipmsn.Text.Length) + "'");
+        queststr.Append(",YX_UserCode='" + ClearInputString(vippost.Text, vippost.Text.Length) + "'");
+        queststr.Append(",YX_UserQQ='" + ClearInputString(vipqq.Text, vipqq.Text.Length) + "'");
         queststr.Append(",YX_UserPwdQuestion=@question");
-        queststr.Append(",YX_UserSex='" + ClearInputString(vipsex.Text.ToString(), vipsex.Text.Length) + "'");
-        queststr.Append(",YX_UserTel='" + ClearInputString(viptel.Text.ToString(), viptel.Text.Length) + "'");
+        queststr.Append(",YX_UserSex='" + ClearInputString(vipsex.Text, vipsex.Text.Length) + "'");
+        queststr.Append(",YX_UserTel='" + ClearInputString(viptel.Text, viptel.Text.Length) + "'");
         queststr.Append(",YX_Fax='" + ChangeHope_fc.newstr(Fax.Text) + "'");
-        queststr.Append(",YX_UserTname='" + ClearInputString(viprealname.Text.ToString(), viprealname.Text.Length) + "'");
+        queststr.Append(",YX_UserTname='" + ClearInputString(viprealname.Text, viprealname.Text.Length) + "'");
         queststr.Append(",YX_JF=" + jf + "");
         queststr.Append(",YX_Authentication=" + YX_Authentication);
-        queststr.Append(",YX_sfz='" + ClearInputString(TextBox1.Text.ToString(), TextBox1.Text.Length) + "'");
+        queststr.Append(",YX_sfz='" + ClearInputString(TextBox1.Text, TextBox1.Text.Length) + "'");
         queststr.Append(",YX_Money=" + temp);
         queststr.Append(" where YX_UserID=@uid");
 

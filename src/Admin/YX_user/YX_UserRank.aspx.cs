@@ -109,7 +109,7 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 							string strtmp=row[1].ToString();
 							string mrow="";
 							string[] mytmp=GetTagID(strtmp);
-							for(int a=0;a<Convert.ToInt32(mytmp.Length.ToString());a++)
+							for(int a=0;a<mytmp.Length;a++)
 							{
 								
 								if(a!=Convert.ToInt32(YX_MID)-1)
@@ -120,7 +120,7 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 							
 							if(mrow!="")
 							{
-								mrow=mrow.Substring(0,Convert.ToInt32(mrow.Length.ToString())-1);
+								mrow=mrow.Substring(0,mrow.Length-1);
 							}
                    
 							string Per="update YX_Product set YX_ProDZ='"+mrow+"' where YX_ID="+row[0].ToString();
@@ -238,12 +238,12 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
       
 		if(!ps.IsFirstPage)
 		{
-			prev.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage="+(Convert.ToInt32(CurrentPage)-1);
+			prev.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage="+(CurrentPage-1);
 		}
 		start.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage=1";
 		if(!ps.IsLastPage)
 		{
-			next.NavigateUrl=Request.CurrentExecutionFilePath+"?ipage="+(Convert.ToInt32(CurrentPage)+1);
+			next.NavigateUrl=Request.CurrentExecutionFilePath+"?ipage="+(CurrentPage+1);
 		}
 		max.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage="+ps.PageCount;
                         
@@ -286,12 +286,12 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
       
 		if(!ps.IsFirstPage)
 		{
-			prev.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage="+(Convert.ToInt32(CurrentPage)-1);
+			prev.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage="+(CurrentPage-1);
 		}
 		start.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage=1";
 		if(!ps.IsLastPage)
 		{
-			next.NavigateUrl=Request.CurrentExecutionFilePath+"?ipage="+(Convert.ToInt32(CurrentPage)+1);
+			next.NavigateUrl=Request.CurrentExecutionFilePath+"?ipage="+(CurrentPage+1);
 		}
 		max.NavigateUrl=Request.CurrentExecutionFilePath+"?iPage="+ps.PageCount;
                         
@@ -378,7 +378,7 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 	{
 			  
 		Exc_sql.Open();
-		string YX_fcnamestr=YX_fcname.Text.ToString(); 
+		string YX_fcnamestr=YX_fcname.Text; 
 		double YX_fcurlstr=Convert.ToDouble(YX_fcurl.Text);
 		double YX_fclxsstr=Convert.ToDouble(YX_fclxs.Text);
 		double YX_fctelstr=Convert.ToDouble(YX_fctel.Text);
