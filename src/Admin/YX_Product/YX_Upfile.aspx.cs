@@ -28,7 +28,6 @@ public partial class Admin_YX_Product_YX_Upfile : System.Web.UI.Page
                 }
                 FileUrl1 = sjname() + "." + FileType;
                 string name = Server.MapPath("~") + "\\YX_UpFile\\UserJB\\" + FileUrl1;
-                string sd = FileUpload1.FileContent.Length.ToString();
                 FileUpload1.PostedFile.SaveAs(name);
                 Response.Write("<script>parent.document.form1.imgUrl.value='" + vUrl1 + FileUrl1 + "';</script>");
             }
@@ -37,9 +36,6 @@ public partial class Admin_YX_Product_YX_Upfile : System.Web.UI.Page
     
     public string sjname()
     {
-        string strDay = null;
-        strDay = DateTime.Now.ToString("yyyyMMddHHmmssfff");
-
-        return strDay;
+        return DateTime.Now.ToString("yyyyMMddHHmmssfff");
     }
 }

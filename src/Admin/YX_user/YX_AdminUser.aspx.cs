@@ -411,8 +411,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     public string SelRank(int id)
     {
 
-        string Rank = ChangHope_DB.Retint("Select YX_Rankname from YX_UserRank where YX_ID=" + id);
-        return Rank;
+        return ChangHope_DB.Retint("Select YX_Rankname from YX_UserRank where YX_ID=" + id);
     }
     protected void Button1_Click2(object sender, EventArgs e)
     {
@@ -514,8 +513,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         try
         {
             Sql.Open();
-            string ip = "";
-            ip = Request.ServerVariables["REMOTE_ADDR"];
+            string ip = Request.ServerVariables["REMOTE_ADDR"];
             string bbsPwd = FormsAuthentication.HashPasswordForStoringInConfigFile("123456", "md5");
             string _sql = "insert into bbs_user (name,password,sex,email,face,roleid,power,experience,lastip,islock,money,lasttime,jointime,isactivated) values (@name,@password,@sex,@email,@face,@roleid,@power,@experience,@lastip,@islock,@money,@lasttime,@jointime,@isactivated)";
             SqlCommand cmd = new SqlCommand(_sql, Sql.con);

@@ -273,8 +273,7 @@ public partial class Admin_YX_user_YX_Adminarea : System.Web.UI.Page
     }
     public void createjs()
     {
-        string path = "";
-         path = Server.MapPath("~") + "\\Include\\area.JS";
+        string path = Server.MapPath("~") + "\\Include\\area.JS";
         StreamWriter sw = new StreamWriter(path, false, System.Text.Encoding.UTF8);
         Exsql.Open();
         string fstr = "<!-- \n";

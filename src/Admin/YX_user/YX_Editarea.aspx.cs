@@ -17,8 +17,7 @@ public partial class Admin_YX_user_YX_Editarea : System.Web.UI.Page
         if (!IsPostBack)
         {
             Exsql.Open();
-            string str = "";
-            str = "Select * from YX_area where YX_ID=" + Convert.ToInt16(Request["YX_MID"]);
+            string str = "Select * from YX_area where YX_ID=" + Convert.ToInt16(Request["YX_MID"]);
             SqlCommand Mycommand = new SqlCommand(str, Exsql.con);
             SqlDataReader Reader = Mycommand.ExecuteReader(CommandBehavior.CloseConnection);
             try
@@ -48,8 +47,7 @@ public partial class Admin_YX_user_YX_Editarea : System.Web.UI.Page
     protected void Button3_Click1(object sender, EventArgs e)//提交修改
     {
         Exsql.Open();
-        string str = "";
-        str = "update YX_area set YX_areaName=@areaName,YX_parentid=" + Convert.ToInt16(Request.Form["yx_parentid"]) + " where YX_ID=" + Convert.ToInt16(HiddenField1.Value) + "";
+        string str = "update YX_area set YX_areaName=@areaName,YX_parentid=" + Convert.ToInt16(Request.Form["yx_parentid"]) + " where YX_ID=" + Convert.ToInt16(HiddenField1.Value) + "";
         SqlCommand Mycom = new SqlCommand(str, Exsql.con);
         Mycom.Parameters.AddWithValue("@areaName", ChangeHope_fc.newstr(TextBox1.Text) ?? string.Empty);
         Mycom.ExecuteNonQuery();

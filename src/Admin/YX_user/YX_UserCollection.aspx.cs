@@ -172,8 +172,7 @@ public partial class Admin_YX_user_YX_UserCollection : System.Web.UI.Page
     {
         Exc_sql.Open();
         string allID = Request.Form["YX_CH"];
-        string allcha = "";
-        allcha = "delete from YX_Collection where YX_ID in (" + ToIdList(allID) + ")";
+        string allcha = "delete from YX_Collection where YX_ID in (" + ToIdList(allID) + ")";
         Exc_sql.YX_ExecSql(allcha); 
         Response.Redirect("YX_UserCollection.aspx");
         Exc_sql.Close();

@@ -305,9 +305,8 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
             int tempTemplateID = Exsql.YX_Execint("select YX_ID from YX_shopTemplate where YX_default=1");
             int YX_SHOPFlag = 1;
             string sql_shop_user = "select yx_user from yx_userinfo where yx_userid=" + uid + "";
-            string sqlStr = "";
             string username = (Exsql.YX_GetObj(sql_shop_user)).ToString();
-            sqlStr = "insert into YX_SHOP (YX_SHOPUserID,YX_SHOPuser,YX_SHOPFlag,YX_shopTemplate) values ("
+            string sqlStr = "insert into YX_SHOP (YX_SHOPUserID,YX_SHOPuser,YX_SHOPFlag,YX_shopTemplate) values ("
                                 + uid + ",'" + username.Replace("'", "''") + "'," + YX_SHOPFlag + "," + tempTemplateID + ")";
             Exsql.YX_ExecSql(sqlStr);
             ChangeHope_fc.Show_Msg("操作成功", "YX_UserEdit.aspx");

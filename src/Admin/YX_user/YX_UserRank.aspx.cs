@@ -359,7 +359,6 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 	protected void Button2_Click(object sender, System.EventArgs e)
 	{
 		Exc_sql.Open();
-		string SQLstr="";
 		string SQLid=Request.Form["YX_CH"];
 		string[] idlist=(SQLid==null?"0":SQLid).Split(',');
 		for(int n=0;n<idlist.Length;n++)
@@ -368,7 +367,7 @@ public partial class Admin_YX_user_YX_UserRank : System.Web.UI.Page
 		}
 		SQLid=string.Join(",",idlist);
 		
-		SQLstr="delete from YX_UserRank where YX_ID in ("+SQLid+")";
+		string SQLstr="delete from YX_UserRank where YX_ID in ("+SQLid+")";
 		Exc_sql.YX_ExecSql(SQLstr);
 		Response.Redirect("YX_UserRank.aspx");
 		
