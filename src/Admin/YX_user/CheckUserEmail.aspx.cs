@@ -17,10 +17,10 @@ public partial class Admin_YX_user_CheckUserEmail : System.Web.UI.Page
 
 
             bool flag = false;
-            string email = "select * from YX_UserInfo where YX_UserEmail=@UserEmail";
-            ChangeHope.YX_sql email_Open = new ChangeHope.YX_sql();
-            email_Open.Open();
-            SqlCommand email_cmd = new SqlCommand(email, email_Open.con);
+            string sql = "select * from YX_UserInfo where YX_UserEmail=@UserEmail";
+            ChangeHope.YX_sql Exsql = new ChangeHope.YX_sql();
+            Exsql.Open();
+            SqlCommand email_cmd = new SqlCommand(sql, Exsql.con);
             email_cmd.Parameters.AddWithValue("@UserEmail", Request.QueryString["UEmail"] ?? string.Empty);
             SqlDataReader email_res = email_cmd.ExecuteReader(CommandBehavior.CloseConnection);
             try

@@ -16,29 +16,29 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         this.Page.Title = Application["http"].ToString();
-        string strGetSession = Request.QueryString["YX_FS"];
+        string strFS = Request.QueryString["YX_FS"];
         string strFlag = Request.QueryString["Flag"];
-        string strVar = Request.QueryString["YX_MID"];
-        string strControl = Request.QueryString["Action"];
+        string strMID = Request.QueryString["YX_MID"];
+        string strAction = Request.QueryString["Action"];
         if (strFlag == "Add")
         {
             Panel1.Visible = false;
             if (!IsPostBack) bindUser();
         }
-        if (strGetSession == "ZZ")
+        if (strFS == "ZZ")
         {
             if (strFlag == "1")
             {
-                SH(Convert.ToInt32(strVar));
+                SH(Convert.ToInt32(strMID));
             }
             if (strFlag == "2")
             {
 
-                DJ(Convert.ToInt32(strVar));
+                DJ(Convert.ToInt32(strMID));
             }
         }
 
-        switch (strControl)
+        switch (strAction)
         {
             case "Ok":
                 if (UpdateStat(ChangeHope_fc.Checknumber(Request["UserId"])) == 1)
@@ -55,7 +55,7 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
 
                 string GetLoginSql = "SELECT * FROM YX_UserInfo WHERE YX_UserID=@id";
                 SqlCommand GetLoginUserCommand = new SqlCommand(GetLoginSql, Exc_sql.con);
-                GetLoginUserCommand.Parameters.AddWithValue("@id", (object)strVar ?? DBNull.Value);
+                GetLoginUserCommand.Parameters.AddWithValue("@id", (object)strMID ?? DBNull.Value);
                 SqlDataReader GetLoginUserReader = GetLoginUserCommand.ExecuteReader();
 
                 if (GetLoginUserReader.Read())
@@ -79,11 +79,11 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
                 break;
         }
 
-        if (strGetSession == "Del")
+        if (strFS == "Del")
         {
             try
             {
-                string safeId = SafeIdList(strVar);
+                string safeId = SafeIdList(strMID);
                 YX_sql.YX_ProceducreParameter[] paravalue = new YX_sql.YX_ProceducreParameter[1];
                 paravalue[0].L_dbtPType = SqlDbType.VarChar;
                 paravalue[0].L_iPSize = 8000;
@@ -453,23 +453,23 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     protected bool IsAgain(string userName)
     {
-        ChangeHope.YX_sql con = new ChangeHope.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         bool has = false;
         try
         {
-            con.Open();
+            Exc_sql.Open();
         }
         catch (Exception e1)
         {
             Response.Write("数据库连接失败！<br>" + e1.Message);
         }
-        SqlDataAdapter cmd = new SqlDataAdapter("select * from YX_UserInfo where YX_User=@user", con.con);
+        SqlDataAdapter cmd = new SqlDataAdapter("select * from YX_UserInfo where YX_User=@user", Exc_sql.con);
         cmd.SelectCommand.Parameters.AddWithValue("@user", userName ?? "");
         DataSet ds = new DataSet();
         cmd.Fill(ds, "tab3");
         DataTable dt = ds.Tables["tab3"];
         cmd.Dispose();
-        con.Close();
+        Exc_sql.Close();
         if (dt.Rows.Count > 0)
         {
             has = true;
@@ -483,10 +483,10 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     protected void VipReg()
     {
-        ChangeHope.YX_sql con = new ChangeHope.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         try
         {
-            con.Open();
+            Exc_sql.Open();
         }
         catch (Exception e)
         {
@@ -495,12 +495,12 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
         string Pwd = FormsAuthentication.HashPasswordForStoringInConfigFile("123456", "md5");
         string Sql = "insert into YX_UserInfo([YX_User],YX_UserPassWd,YX_UserRank,YX_UserPwdQuestion,YX_UserAnswer,YX_UserEmail)" +
             "values('" + ChangeHope_fc.newstr(AddUserName.Value) + "','" + Pwd + "'," + DropDownList2.SelectedValue + ",'123','123','member@mail.example')";
-        SqlCommand cmd = new SqlCommand(Sql, con.con);
+        SqlCommand cmd = new SqlCommand(Sql, Exc_sql.con);
         try
         {
             cmd.ExecuteNonQuery();
             cmd.Dispose();
-            con.Close();
+            Exc_sql.Close();
         }
         catch (Exception e)
         {
@@ -509,14 +509,14 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
     }
     private void insert_bbs()
     {
-        ChangeHope.YX_sql Sql = new ChangeHope.YX_sql();
+        ChangeHope.YX_sql Exc_sql = new ChangeHope.YX_sql();
         try
         {
-            Sql.Open();
+            Exc_sql.Open();
             string ip = Request.ServerVariables["REMOTE_ADDR"];
             string bbsPwd = FormsAuthentication.HashPasswordForStoringInConfigFile("123456", "md5");
             string _sql = "insert into bbs_user (name,password,sex,email,face,roleid,power,experience,lastip,islock,money,lasttime,jointime,isactivated) values (@name,@password,@sex,@email,@face,@roleid,@power,@experience,@lastip,@islock,@money,@lasttime,@jointime,@isactivated)";
-            SqlCommand cmd = new SqlCommand(_sql, Sql.con);
+            SqlCommand cmd = new SqlCommand(_sql, Exc_sql.con);
             cmd.Parameters.Add(new SqlParameter("@name", SqlDbType.VarChar, 50));
             cmd.Parameters.Add(new SqlParameter("@password", SqlDbType.VarChar, 50));
             cmd.Parameters.Add(new SqlParameter("@sex", SqlDbType.Int));
@@ -547,14 +547,14 @@ public partial class Admin_YX_user_YX_AdminUser : System.Web.UI.Page
             cmd.Parameters[13].Value = 1;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
-            Sql.Close();
+            Exc_sql.Close();
         }
         catch
         {
         }
         finally
         {
-            Sql.Close();
+            Exc_sql.Close();
         }
     }
     private void checkShop(int uid)      //审核店铺开通

@@ -23,23 +23,23 @@ public partial class Admin_YX_user_YX_AdminUserLp : System.Web.UI.Page
             Exsql.Open();
             int ToID = Exsql.YX_Execint("select YX_UserID from YX_UserInfo where YX_User='" + (Request["username"] ?? "").Replace("'", "''") + "'");
             Exsql.Close();
-            string Bd = "Update YX_OKJp set YX_LpStat=1 where YX_ID=" + Convert.ToInt32(Request["YX_MID"]);
+            string strsql = "Update YX_OKJp set YX_LpStat=1 where YX_ID=" + Convert.ToInt32(Request["YX_MID"]);
             Exsql.Open();
             try
             {
-                SqlCommand cd = new SqlCommand(Bd, Exsql.con);
-                cd.ExecuteNonQuery();
-                Bd = "insert into Yx_Messages(Yx_UserName,Yx_Title,Yx_Content,Yx_SendID) values (@Yx_UserName,@Yx_Title,@Yx_Content,@Yx_SendID)";
-                SqlCommand cados = new SqlCommand(Bd, Exsql.con);
-                cados.Parameters.Add(new SqlParameter("@Yx_UserName", SqlDbType.VarChar, 50));
-                cados.Parameters.Add(new SqlParameter("@Yx_Title", SqlDbType.VarChar, 50));
-                cados.Parameters.Add(new SqlParameter("@Yx_Content", SqlDbType.VarChar, 300));
-                cados.Parameters.Add(new SqlParameter("@Yx_SendID", SqlDbType.Int));
-                cados.Parameters[0].Value = Request["username"];
-                cados.Parameters[1].Value = "礼品赠送消息";
-                cados.Parameters[2].Value = "本站已经把礼品发送出去，请注意查收！谢谢！<br>－－管理员";
-                cados.Parameters[3].Value = ToID;
-                cados.ExecuteNonQuery();
+                SqlCommand cmd = new SqlCommand(strsql, Exsql.con);
+                cmd.ExecuteNonQuery();
+                strsql = "insert into Yx_Messages(Yx_UserName,Yx_Title,Yx_Content,Yx_SendID) values (@Yx_UserName,@Yx_Title,@Yx_Content,@Yx_SendID)";
+                SqlCommand cmdMsg = new SqlCommand(strsql, Exsql.con);
+                cmdMsg.Parameters.Add(new SqlParameter("@Yx_UserName", SqlDbType.VarChar, 50));
+                cmdMsg.Parameters.Add(new SqlParameter("@Yx_Title", SqlDbType.VarChar, 50));
+                cmdMsg.Parameters.Add(new SqlParameter("@Yx_Content", SqlDbType.VarChar, 300));
+                cmdMsg.Parameters.Add(new SqlParameter("@Yx_SendID", SqlDbType.Int));
+                cmdMsg.Parameters[0].Value = Request["username"];
+                cmdMsg.Parameters[1].Value = "礼品赠送消息";
+                cmdMsg.Parameters[2].Value = "本站已经把礼品发送出去，请注意查收！谢谢！<br>－－管理员";
+                cmdMsg.Parameters[3].Value = ToID;
+                cmdMsg.ExecuteNonQuery();
             }
             catch (Exception rer)
             {

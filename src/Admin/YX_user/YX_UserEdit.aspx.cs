@@ -20,7 +20,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
     {
         if (!IsPostBack)
         {
-            OderShowBind(Request.QueryString["YX_MID"]);
+            UserShowBind(Request.QueryString["YX_MID"]);
             DropDownList1.Attributes.Add("onchange", "check_show()");
             Exsql.Open();
             //初始化下面列表
@@ -44,7 +44,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         }
     }
     
-    protected void OderShowBind(string orderId)
+    protected void UserShowBind(string userId)
     {
 
         try
@@ -57,7 +57,7 @@ public partial class Admin_YX_user_YX_UserEdit : System.Web.UI.Page
         }
         string sql = "SELECT * FROM YX_UserInfo WHERE YX_UserID=@uid";
         SqlCommand sqlcom = new SqlCommand(sql, Exsql.con);
-        sqlcom.Parameters.AddWithValue("@uid", (object)orderId ?? DBNull.Value);
+        sqlcom.Parameters.AddWithValue("@uid", (object)userId ?? DBNull.Value);
         SqlDataReader dr = null;
         try
         {
